@@ -610,4 +610,241 @@ namespace BelriVik
             this.m_CloseEventDelegate = null;
         }
     }
+    
+    [ComImport]
+    [Guid("C00B4426-E39B-4E40-9AF0-2DB1A49C49AB")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface _IWebSocketEvents
+    {
+        [DispId(1)]
+        void onopen();
+        
+        [DispId(2)]
+        void onclose(uint code, string reason, bool wasClean);
+        
+        [DispId(3)]
+        void onmessage(object data);
+        
+        [DispId(4)]
+        void onerror(string data);
+    }
+    
+    [ComImport]
+    [Guid("67F6316E-EFC5-42E4-AA2A-7F79856B5560")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface _ISocketServerEvents
+    {
+        [DispId(1)]
+        void NewConnEvent(WebSocketConnect connect);
+        
+        [DispId(2)]
+        void RecMsgEvent(uint Handle, uint opCode, string FullMsg, string ps);
+        
+        [DispId(3)]
+        void RecTextEvent(uint Handle, string txtMsg);
+        
+        [DispId(4)]
+        void RecByteEvent(uint Handle, object ByteArray, uint DataLen);
+        
+        [DispId(5)]
+        void HttpReqEvent(uint Handle, string GetPath, string ps);
+        
+        [DispId(6)]
+        void RecErrEvent(uint Handle, uint ErrCode, string RecErr);
+        
+        [DispId(7)]
+        void CloseEvent(uint Handle, string ip);
+    }
+    
+    [ComImport]
+    [Guid("FF4F46C3-66CE-4F79-AF1C-E605FDC31ADF")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface _ISocketFunctionEvents
+    {
+        [DispId(1)]
+        void ConnEvent(bool State);
+        
+        [DispId(2)]
+        void RecErrEvent(uint ErrCode, string Err);
+        
+        [DispId(3)]
+        void RecSuccessEvent(uint Handle, ushort Port, string ip, object param);
+        
+        [DispId(4)]
+        void RecByteEvent(uint Handle, object RecData, uint DataLen);
+        
+        [DispId(5)]
+        void PushEvent(string RecStr, uint Handle, string ip, object param);
+        
+        [DispId(6)]
+        void CloseEvent();
+    }
+    
+    // The sources do not give this interface's IID; this one is assigned here.
+    [ComImport]
+    [Guid("949854CE-A6AB-4C41-964C-90C8FC29A96B")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface _IWebSocketClientEvents
+    {
+        [DispId(1)]
+        void ConnEvent(bool bSuccess);
+        
+        [DispId(2)]
+        void RecMsgEvent(uint lDataType, object pvMsg);
+        
+        [DispId(3)]
+        void PushMsgEvent(string strTo, uint lDataType, object pvMsg);
+        
+        [DispId(4)]
+        void RecByteEvent(object pvByte, uint lDataLen);
+        
+        [DispId(5)]
+        void ErrEvent(uint detailErr, bool bFatal, string errTitle);
+        
+        [DispId(6)]
+        void CloseEvent();
+    }
+    
+    [ComImport]
+    [Guid("72D34F2A-BEE5-44DF-8F60-E2209047F2FC")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    public interface _IWebSocketConnectEvents
+    {
+    }
+    
+    public delegate void _IWebSocketEvents_onopenEventHandler();
+    
+    public delegate void _IWebSocketEvents_oncloseEventHandler(uint code, string reason, bool wasClean);
+    
+    public delegate void _IWebSocketEvents_onmessageEventHandler(object data);
+    
+    public delegate void _IWebSocketEvents_onerrorEventHandler(string data);
+    
+    public delegate void _ISocketServerEvents_NewConnEventEventHandler(WebSocketConnect connect);
+    
+    public delegate void _ISocketServerEvents_RecMsgEventEventHandler(uint Handle, uint opCode, string FullMsg, string ps);
+    
+    public delegate void _ISocketServerEvents_RecTextEventEventHandler(uint Handle, string txtMsg);
+    
+    public delegate void _ISocketServerEvents_RecByteEventEventHandler(uint Handle, object ByteArray, uint DataLen);
+    
+    public delegate void _ISocketServerEvents_HttpReqEventEventHandler(uint Handle, string GetPath, string ps);
+    
+    public delegate void _ISocketServerEvents_RecErrEventEventHandler(uint Handle, uint ErrCode, string RecErr);
+    
+    public delegate void _ISocketServerEvents_CloseEventEventHandler(uint Handle, string ip);
+    
+    public delegate void _ISocketFunctionEvents_ConnEventEventHandler(bool State);
+    
+    public delegate void _ISocketFunctionEvents_RecErrEventEventHandler(uint ErrCode, string Err);
+    
+    public delegate void _ISocketFunctionEvents_RecSuccessEventEventHandler(uint Handle, ushort Port, string ip, object param);
+    
+    public delegate void _ISocketFunctionEvents_RecByteEventEventHandler(uint Handle, object RecData, uint DataLen);
+    
+    public delegate void _ISocketFunctionEvents_PushEventEventHandler(string RecStr, uint Handle, string ip, object param);
+    
+    public delegate void _ISocketFunctionEvents_CloseEventEventHandler();
+    
+    public delegate void _IWebSocketClientEvents_ConnEventEventHandler(bool bSuccess);
+    
+    public delegate void _IWebSocketClientEvents_RecMsgEventEventHandler(uint lDataType, object pvMsg);
+    
+    public delegate void _IWebSocketClientEvents_PushMsgEventEventHandler(string strTo, uint lDataType, object pvMsg);
+    
+    public delegate void _IWebSocketClientEvents_RecByteEventEventHandler(object pvByte, uint lDataLen);
+    
+    public delegate void _IWebSocketClientEvents_ErrEventEventHandler(uint detailErr, bool bFatal, string errTitle);
+    
+    public delegate void _IWebSocketClientEvents_CloseEventEventHandler();
+    
+    [ComEventInterface(typeof(_IWebSocketEvents), typeof(_IWebSocketEvents_EventProvider))]
+    public interface _IWebSocketEvents_Event
+    {
+        void add_onopen(_IWebSocketEvents_onopenEventHandler handler);
+        
+        void remove_onopen(_IWebSocketEvents_onopenEventHandler handler);
+        
+        void add_onclose(_IWebSocketEvents_oncloseEventHandler handler);
+        
+        void remove_onclose(_IWebSocketEvents_oncloseEventHandler handler);
+        
+        void add_onmessage(_IWebSocketEvents_onmessageEventHandler handler);
+        
+        void remove_onmessage(_IWebSocketEvents_onmessageEventHandler handler);
+        
+        void add_onerror(_IWebSocketEvents_onerrorEventHandler handler);
+        
+        void remove_onerror(_IWebSocketEvents_onerrorEventHandler handler);
+    }
+    
+    [ComEventInterface(typeof(_ISocketServerEvents), typeof(_ISocketServerEvents_EventProvider))]
+    public interface _ISocketServerEvents_Event
+    {
+        void add_NewConnEvent(_ISocketServerEvents_NewConnEventEventHandler handler);
+        
+        void remove_NewConnEvent(_ISocketServerEvents_NewConnEventEventHandler handler);
+        
+        void add_RecMsgEvent(_ISocketServerEvents_RecMsgEventEventHandler handler);
+        
+        void remove_RecMsgEvent(_ISocketServerEvents_RecMsgEventEventHandler handler);
+        
+        void add_RecTextEvent(_ISocketServerEvents_RecTextEventEventHandler handler);
+        
+        void remove_RecTextEvent(_ISocketServerEvents_RecTextEventEventHandler handler);
+        
+        void add_RecByteEvent(_ISocketServerEvents_RecByteEventEventHandler handler);
+        
+        void remove_RecByteEvent(_ISocketServerEvents_RecByteEventEventHandler handler);
+        
+        void add_HttpReqEvent(_ISocketServerEvents_HttpReqEventEventHandler handler);
+        
+        void remove_HttpReqEvent(_ISocketServerEvents_HttpReqEventEventHandler handler);
+        
+        void add_RecErrEvent(_ISocketServerEvents_RecErrEventEventHandler handler);
+        
+        void remove_RecErrEvent(_ISocketServerEvents_RecErrEventEventHandler handler);
+        
+        void add_CloseEvent(_ISocketServerEvents_CloseEventEventHandler handler);
+        
+        void remove_CloseEvent(_ISocketServerEvents_CloseEventEventHandler handler);
+    }
+    
+    [ComEventInterface(typeof(_ISocketFunctionEvents), typeof(_ISocketFunctionEvents_EventProvider))]
+    public interface _ISocketFunctionEvents_Event
+    {
+        void add_ConnEvent(_ISocketFunctionEvents_ConnEventEventHandler handler);
+        
+        void remove_ConnEvent(_ISocketFunctionEvents_ConnEventEventHandler handler);
+        
+        void add_RecErrEvent(_ISocketFunctionEvents_RecErrEventEventHandler handler);
+        
+        void remove_RecErrEvent(_ISocketFunctionEvents_RecErrEventEventHandler handler);
+        
+        void add_RecSuccessEvent(_ISocketFunctionEvents_RecSuccessEventEventHandler handler);
+        
+        void remove_RecSuccessEvent(_ISocketFunctionEvents_RecSuccessEventEventHandler handler);
+        
+        void add_RecByteEvent(_ISocketFunctionEvents_RecByteEventEventHandler handler);
+        
+        void remove_RecByteEvent(_ISocketFunctionEvents_RecByteEventEventHandler handler);
+        
+        void add_PushEvent(_ISocketFunctionEvents_PushEventEventHandler handler);
+        
+        void remove_PushEvent(_ISocketFunctionEvents_PushEventEventHandler handler);
+        
+        void add_CloseEvent(_ISocketFunctionEvents_CloseEventEventHandler handler);
+        
+        void remove_CloseEvent(_ISocketFunctionEvents_CloseEventEventHandler handler);
+    }
+    
+    [ComEventInterface(typeof(_IWebSocketConnectEvents), typeof(_IWebSocketConnectEvents_EventProvider))]
+    public interface _IWebSocketConnectEvents_Event
+    {
+    }
+    
+    // The connection object's coclass interface, which NewConnEvent hands on.
+    public interface WebSocketConnect : _IWebSocketConnectEvents_Event
+    {
+    }
 }
