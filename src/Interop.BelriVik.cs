@@ -838,6 +838,34 @@ namespace BelriVik
         void remove_CloseEvent(_ISocketFunctionEvents_CloseEventEventHandler handler);
     }
     
+    [ComEventInterface(typeof(_IWebSocketClientEvents), typeof(_IWebSocketClientEvents_EventProvider))]
+    public interface _IWebSocketClientEvents_Event
+    {
+        void add_ConnEvent(_IWebSocketClientEvents_ConnEventEventHandler handler);
+        
+        void remove_ConnEvent(_IWebSocketClientEvents_ConnEventEventHandler handler);
+        
+        void add_RecMsgEvent(_IWebSocketClientEvents_RecMsgEventEventHandler handler);
+        
+        void remove_RecMsgEvent(_IWebSocketClientEvents_RecMsgEventEventHandler handler);
+        
+        void add_PushMsgEvent(_IWebSocketClientEvents_PushMsgEventEventHandler handler);
+        
+        void remove_PushMsgEvent(_IWebSocketClientEvents_PushMsgEventEventHandler handler);
+        
+        void add_RecByteEvent(_IWebSocketClientEvents_RecByteEventEventHandler handler);
+        
+        void remove_RecByteEvent(_IWebSocketClientEvents_RecByteEventEventHandler handler);
+        
+        void add_ErrEvent(_IWebSocketClientEvents_ErrEventEventHandler handler);
+        
+        void remove_ErrEvent(_IWebSocketClientEvents_ErrEventEventHandler handler);
+        
+        void add_CloseEvent(_IWebSocketClientEvents_CloseEventEventHandler handler);
+        
+        void remove_CloseEvent(_IWebSocketClientEvents_CloseEventEventHandler handler);
+    }
+    
     [ComEventInterface(typeof(_IWebSocketConnectEvents), typeof(_IWebSocketConnectEvents_EventProvider))]
     public interface _IWebSocketConnectEvents_Event
     {

@@ -138,6 +138,51 @@ namespace BelriVik.Tests
         }
 
         [Fact]
+        public void WebSocketClientEventsReachTheirHandlersUntilRemoved()
+        {
+            var component = new ComponentStandIn(typeof(_IWebSocketClientEvents));
+            var events = ComponentStandIn.Events<_IWebSocketClientEvents_Event>(component.ComObject);
+            var got = new List<string>();
+            _IWebSocketClientEvents_ConnEventEventHandler conn = success => got.Add($"conn {success}");
+            _IWebSocketClientEvents_RecMsgEventEventHandler recMsg = (dataType, msg) => got.Add($"msg {dataType} {msg}");
+            _IWebSocketClientEvents_PushMsgEventEventHandler pushMsg = (to, dataType, msg) => got.Add($"push {to} {dataType} {msg}");
+            _IWebSocketClientEvents_RecByteEventEventHandler recByte = (bytes, dataLen) => got.Add($"bytes {((byte[])bytes)[2]} {dataLen}");
+            _IWebSocketClientEvents_ErrEventEventHandler err = (detailErr, fatal, title) => got.Add($"err {detailErr} {fatal} {title}");
+            _IWebSocketClientEvents_CloseEventEventHandler close = () => got.Add("close");
+            Action<_IWebSocketClientEvents> raise = s =>
+            {
+                s.ConnEvent(true);
+                s.RecMsgEvent(1, "hi");
+                s.PushMsgEvent("all", 2, "news");
+                s.RecByteEvent(new byte[] { 1, 2, 3 }, 3);
+                s.ErrEvent(4, false, "timeout");
+                s.CloseEvent();
+            };
+
+            events.add_ConnEvent(conn);
+            events.add_RecMsgEvent(recMsg);
+            events.add_PushMsgEvent(pushMsg);
+            events.add_RecByteEvent(recByte);
+            events.add_ErrEvent(err);
+            events.add_CloseEvent(close);
+            component.Raise(raise);
+            Assert.Equal(new[] { "conn True", "msg 1 hi", "push all 2 news", "bytes 3 3", "err 4 False timeout", "close" }, got);
+
+            events.remove_ConnEvent(conn);
+            events.remove_RecMsgEvent(recMsg);
+            events.remove_PushMsgEvent(pushMsg);
+            events.remove_RecByteEvent(recByte);
+            events.remove_ErrEvent(err);
+            events.remove_CloseEvent(close);
+            Assert.Equal(0, component.Advised<_IWebSocketClientEvents>());
+
+            got.Clear();
+            events.add_ErrEvent(err);
+            component.Raise(raise);
+            Assert.Equal(new[] { "err 4 False timeout" }, got);
+        }
+
+        [Fact]
         public void ProvidersKeepTheirRulesOnErrorsAndRepeatedHandlers()
         {
             // An object that is no connection point container fails when the provider is made.
