@@ -502,10 +502,38 @@ namespace BelriVik
             m_ConnectionPointContainer = ((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)(container));
         }
         
+        ~_ISocketFunctionEvents_EventProvider()
+        {
+            lock(this)
+            {
+                // An exception that leaves a finalizer ends the process, so one from the component is
+                // dropped.
+                try
+                {
+                    if ((this.m_ConnectionPoint != null))
+                    {
+                        int count = this.m_aEventSinkHelpers.Count;
+                        for (int index = 0; (index < count); index = (index + 1))
+                        {
+                            _ISocketFunctionEvents_SinkHelper eventSinkHelper = ((_ISocketFunctionEvents_SinkHelper)(m_aEventSinkHelpers[index]));
+                            m_ConnectionPoint.Unadvise(eventSinkHelper.m_dwCookie);
+                        }
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                        m_ConnectionPoint = null;
+                        m_aEventSinkHelpers = null;
+                    }
+                }
+                catch (System.Exception)
+                {
+                }
+            }
+        }
+        
         public void Dispose()
         {
-            // Dispose calls the Finalize method found on System.Object through reflection, then
-            // suppresses finalization so the runtime does not run it a second time.
+            // Dispose runs this provider's finalizer through reflection (the Finalize found on
+            // System.Object dispatches to it), then suppresses finalization so the runtime does not
+            // run it a second time.
             typeof(object).GetMethod("Finalize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(this, null);
             System.GC.SuppressFinalize(this);
         }

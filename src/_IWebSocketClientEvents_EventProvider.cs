@@ -517,6 +517,45 @@ namespace BelriVik
         }
         
         /// <summary>
+        /// Unadvises every sink helper and releases the connection point.
+        /// </summary>
+        ~_IWebSocketClientEvents_EventProvider()
+        {
+            int count;
+            int i;
+            BelriVik._IWebSocketClientEvents_SinkHelper _IWebSocketClientEvents_SinkHelper;
+            bool mustUnlock = false;
+            try
+            {
+                System.Threading.Monitor.Enter(this, ref mustUnlock);
+                if ((m_ConnectionPoint != null))
+                {
+                    count = m_aEventSinkHelpers.Count;
+                    for (i = 0; i < count; i = (i + 1))
+                    {
+                        _IWebSocketClientEvents_SinkHelper = ((BelriVik._IWebSocketClientEvents_SinkHelper)(m_aEventSinkHelpers[i]));
+                        m_ConnectionPoint.Unadvise(_IWebSocketClientEvents_SinkHelper.m_dwCookie);
+                    }
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                    m_ConnectionPoint = null;
+                    m_aEventSinkHelpers = null;
+                }
+            }
+            catch (System.Exception)
+            {
+                // An exception that leaves a finalizer ends the process, so one from the component is
+                // dropped.
+            }
+            finally
+            {
+                if (mustUnlock)
+                {
+                    System.Threading.Monitor.Exit(this);
+                }
+            }
+        }
+        
+        /// <summary>
         /// Represents the Dispose implementation used to dispose of the object.
         /// </summary>
         public void Dispose()

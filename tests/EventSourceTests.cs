@@ -38,6 +38,12 @@ namespace BelriVik.Tests
             events.add_onmessage(onmessage);
             component.Raise(raise);
             Assert.Equal(new[] { "message hi" }, got);
+
+            ((IDisposable)events).Dispose();
+            Assert.Equal(0, component.Advised<_IWebSocketEvents>());
+            got.Clear();
+            component.Raise(raise);
+            Assert.Empty(got);
         }
 
         [Fact]
@@ -90,6 +96,12 @@ namespace BelriVik.Tests
             events.add_RecTextEvent(recText);
             component.Raise(raise);
             Assert.Equal(new[] { "text 3 hello" }, got);
+
+            ((IDisposable)events).Dispose();
+            Assert.Equal(0, component.Advised<_ISocketServerEvents>());
+            got.Clear();
+            component.Raise(raise);
+            Assert.Empty(got);
         }
 
         [Fact]
@@ -135,6 +147,12 @@ namespace BelriVik.Tests
             events.add_PushEvent(push);
             component.Raise(raise);
             Assert.Equal(new[] { "push news 5 127.0.0.1 6" }, got);
+
+            ((IDisposable)events).Dispose();
+            Assert.Equal(0, component.Advised<_ISocketFunctionEvents>());
+            got.Clear();
+            component.Raise(raise);
+            Assert.Empty(got);
         }
 
         [Fact]
@@ -180,6 +198,12 @@ namespace BelriVik.Tests
             events.add_ErrEvent(err);
             component.Raise(raise);
             Assert.Equal(new[] { "err 4 False timeout" }, got);
+
+            ((IDisposable)events).Dispose();
+            Assert.Equal(0, component.Advised<_IWebSocketClientEvents>());
+            got.Clear();
+            component.Raise(raise);
+            Assert.Empty(got);
         }
 
         [Fact]
@@ -213,10 +237,14 @@ namespace BelriVik.Tests
 
             // Removing a handler never added does nothing, before any add and beside another handler.
             var webSocketEvents = ComponentStandIn.Events<_IWebSocketEvents_Event>(webSocket.ComObject);
-            webSocketEvents.remove_onerror(data => { });
-            webSocketEvents.add_onerror(data => { });
+            _IWebSocketEvents_onerrorEventHandler onerror = data => { };
+            webSocketEvents.remove_onerror(onerror);
+            webSocketEvents.add_onerror(onerror);
             webSocketEvents.remove_onerror(data => { });
             Assert.Equal(1, webSocket.Advised<_IWebSocketEvents>());
+
+            // Under Mono a provider that still holds handlers when the process ends aborts it, so none is left.
+            webSocketEvents.remove_onerror(onerror);
         }
     }
 }
