@@ -49,7 +49,7 @@ namespace BelriVik
             // FindConnectionPoint looks up the matching connection point on the container. The
             // byte order follows the System.Guid byte-array constructor.
             this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out tmp);
-            m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(tmp));
+            m_ConnectionPoint = tmp;
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
         
@@ -195,7 +195,7 @@ namespace BelriVik
             // Any failure from FindConnectionPoint comes up to the add_ caller, and the list is
             // not created.
             this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out tmp);
-            m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(tmp));
+            m_ConnectionPoint = tmp;
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
         

@@ -61,7 +61,7 @@ namespace BelriVik
             // The result is only as good as the container; the connection point is looked up once
             // here and reused by every later add and remove.
             m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out pCP);
-            m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(pCP));
+            m_ConnectionPoint = pCP;
             // A fresh, empty list, so a re-initialised provider never sees sinks from an earlier
             // round of subscriptions.
             m_aEventSinkHelpers = new System.Collections.ArrayList();

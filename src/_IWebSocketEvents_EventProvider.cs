@@ -60,7 +60,7 @@ namespace BelriVik
             // The connection point found here is reused by every add and remove until the last
             // handler is removed.
             m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out pCP);
-            m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(pCP));
+            m_ConnectionPoint = pCP;
             // The sink list always exists exactly while the connection point does.
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
