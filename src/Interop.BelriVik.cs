@@ -27,7 +27,6 @@ namespace BelriVik
         
         private void Init()
         {
-            System.Runtime.InteropServices.ComTypes.IConnectionPoint tmp = null;
             System.Guid tmpGuid = new System.Guid(new byte[] {
                         42,
                         79,
@@ -48,8 +47,7 @@ namespace BelriVik
             // The 16 bytes build the interface id of the event interface this provider sinks;
             // FindConnectionPoint looks up the matching connection point on the container. The
             // byte order follows the System.Guid byte-array constructor.
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out tmp);
-            m_ConnectionPoint = tmp;
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out m_ConnectionPoint);
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
         
@@ -171,7 +169,6 @@ namespace BelriVik
         
         private void Init()
         {
-            System.Runtime.InteropServices.ComTypes.IConnectionPoint tmp = null;
             // The 16 bytes build the interface id of the event interface this provider sinks;
             // FindConnectionPoint looks up the matching connection point on the container. The
             // byte order follows the System.Guid byte-array constructor.
@@ -194,8 +191,7 @@ namespace BelriVik
                         223});
             // Any failure from FindConnectionPoint comes up to the add_ caller, and the list is
             // not created.
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out tmp);
-            m_ConnectionPoint = tmp;
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out m_ConnectionPoint);
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
         

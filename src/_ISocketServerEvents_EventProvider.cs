@@ -38,7 +38,6 @@ namespace BelriVik
             // Runs lazily on the first add, and again after the last remove has released the
             // connection point. The connection point and the sink list are always created together
             // and cleared together.
-            System.Runtime.InteropServices.ComTypes.IConnectionPoint pCP = null;
             // The bytes are the interface ID of the native source interface. The container must
             // expose a connection point for exactly this ID.
             System.Guid tmpGuid = new System.Guid(new byte[] {
@@ -60,8 +59,7 @@ namespace BelriVik
                         96});
             // The result is only as good as the container; the connection point is looked up once
             // here and reused by every later add and remove.
-            m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out pCP);
-            m_ConnectionPoint = pCP;
+            m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out m_ConnectionPoint);
             // A fresh, empty list, so a re-initialised provider never sees sinks from an earlier
             // round of subscriptions.
             m_aEventSinkHelpers = new System.Collections.ArrayList();

@@ -35,7 +35,6 @@ namespace BelriVik
         /// </summary>
         private void Init()
         {
-            System.Runtime.InteropServices.ComTypes.IConnectionPoint pCP = null;
             System.Guid tmpGuid = new System.Guid(new byte[] {
                         206,
                         84,
@@ -53,8 +52,7 @@ namespace BelriVik
                         41,
                         169,
                         107});
-            m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out pCP);
-            m_ConnectionPoint = pCP;
+            m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out m_ConnectionPoint);
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
         

@@ -37,7 +37,6 @@ namespace BelriVik
         {
             // Runs lazily on the first add, and again after the last remove has released the
             // connection point.
-            System.Runtime.InteropServices.ComTypes.IConnectionPoint pCP = null;
             // The bytes are the interface ID of the native web-socket source interface, passed as
             // is to FindConnectionPoint.
             System.Guid tmpGuid = new System.Guid(new byte[] {
@@ -59,8 +58,7 @@ namespace BelriVik
                         171});
             // The connection point found here is reused by every add and remove until the last
             // handler is removed.
-            m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out pCP);
-            m_ConnectionPoint = pCP;
+            m_ConnectionPointContainer.FindConnectionPoint(ref tmpGuid, out m_ConnectionPoint);
             // The sink list always exists exactly while the connection point does.
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
