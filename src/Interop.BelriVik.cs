@@ -16,7 +16,7 @@ namespace BelriVik
         }
     }
     
-    internal sealed partial class _IWebSocketConnectEvents_EventProvider : object, _IWebSocketConnectEvents_Event, System.IDisposable
+    internal sealed partial class _IWebSocketConnectEvents_EventProvider : _IWebSocketConnectEvents_Event, System.IDisposable
     {
         
         private System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
@@ -158,7 +158,7 @@ namespace BelriVik
         }
     }
     
-    internal sealed partial class _ISocketFunctionEvents_EventProvider : object, _ISocketFunctionEvents_Event, System.IDisposable
+    internal sealed partial class _ISocketFunctionEvents_EventProvider : _ISocketFunctionEvents_Event, System.IDisposable
     {
         
         private System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
