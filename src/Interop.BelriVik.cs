@@ -240,7 +240,7 @@ namespace BelriVik
                 {
                     _ISocketFunctionEvents_SinkHelper eventSinkHelper = ((_ISocketFunctionEvents_SinkHelper)(m_aEventSinkHelpers[index]));
                     if (((eventSinkHelper.m_ConnEventDelegate != null) 
-                                && (eventSinkHelper.m_ConnEventDelegate.Equals(handler) != false)))
+                                && eventSinkHelper.m_ConnEventDelegate.Equals(handler)))
                     {
                         // The helper is removed from the list before Unadvise; if Unadvise throws,
                         // the helper is already gone and the component may still call into it.
@@ -291,7 +291,7 @@ namespace BelriVik
                 {
                     _ISocketFunctionEvents_SinkHelper eventSinkHelper = ((_ISocketFunctionEvents_SinkHelper)(m_aEventSinkHelpers[index]));
                     if (((eventSinkHelper.m_RecErrEventDelegate != null) 
-                                && (eventSinkHelper.m_RecErrEventDelegate.Equals(handler) != false)))
+                                && eventSinkHelper.m_RecErrEventDelegate.Equals(handler)))
                     {
                         m_aEventSinkHelpers.RemoveAt(index);
                         m_ConnectionPoint.Unadvise(eventSinkHelper.m_dwCookie);
@@ -337,7 +337,7 @@ namespace BelriVik
                 {
                     _ISocketFunctionEvents_SinkHelper eventSinkHelper = ((_ISocketFunctionEvents_SinkHelper)(m_aEventSinkHelpers[index]));
                     if (((eventSinkHelper.m_RecSuccessEventDelegate != null) 
-                                && (eventSinkHelper.m_RecSuccessEventDelegate.Equals(handler) != false)))
+                                && eventSinkHelper.m_RecSuccessEventDelegate.Equals(handler)))
                     {
                         m_aEventSinkHelpers.RemoveAt(index);
                         m_ConnectionPoint.Unadvise(eventSinkHelper.m_dwCookie);
@@ -383,7 +383,7 @@ namespace BelriVik
                 {
                     _ISocketFunctionEvents_SinkHelper eventSinkHelper = ((_ISocketFunctionEvents_SinkHelper)(m_aEventSinkHelpers[index]));
                     if (((eventSinkHelper.m_RecByteEventDelegate != null) 
-                                && (eventSinkHelper.m_RecByteEventDelegate.Equals(handler) != false)))
+                                && eventSinkHelper.m_RecByteEventDelegate.Equals(handler)))
                     {
                         m_aEventSinkHelpers.RemoveAt(index);
                         m_ConnectionPoint.Unadvise(eventSinkHelper.m_dwCookie);
@@ -429,7 +429,7 @@ namespace BelriVik
                 {
                     _ISocketFunctionEvents_SinkHelper eventSinkHelper = ((_ISocketFunctionEvents_SinkHelper)(m_aEventSinkHelpers[index]));
                     if (((eventSinkHelper.m_PushEventDelegate != null) 
-                                && (eventSinkHelper.m_PushEventDelegate.Equals(handler) != false)))
+                                && eventSinkHelper.m_PushEventDelegate.Equals(handler)))
                     {
                         m_aEventSinkHelpers.RemoveAt(index);
                         m_ConnectionPoint.Unadvise(eventSinkHelper.m_dwCookie);
@@ -475,7 +475,7 @@ namespace BelriVik
                 {
                     _ISocketFunctionEvents_SinkHelper eventSinkHelper = ((_ISocketFunctionEvents_SinkHelper)(m_aEventSinkHelpers[index]));
                     if (((eventSinkHelper.m_CloseEventDelegate != null) 
-                                && (eventSinkHelper.m_CloseEventDelegate.Equals(handler) != false)))
+                                && eventSinkHelper.m_CloseEventDelegate.Equals(handler)))
                     {
                         m_aEventSinkHelpers.RemoveAt(index);
                         m_ConnectionPoint.Unadvise(eventSinkHelper.m_dwCookie);
