@@ -1,6 +1,5 @@
 namespace BelriVik
 {
-    using BelriVik;
     using System;
     using System.Runtime.InteropServices;
     using System.Reflection;

@@ -1,7 +1,5 @@
 namespace BelriVik
 {
-    using BelriVik;
-    
     /// <summary>
     /// Sink helper is a sealed class which implements the event interface, exposed by
     /// source object for receiving events.
